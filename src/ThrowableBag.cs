@@ -1,0 +1,8 @@
+namespace Player
+{
+    [System.Serializable]
+    public class ThrowableBag
+    {
+        public int haveCount;
+    }
+}
