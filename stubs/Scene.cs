@@ -61,6 +61,8 @@ namespace UnityEngine
             activeSelf = value;
             if (!was && activeInHierarchy)
                 Activate();
+            else if (was && !activeInHierarchy)
+                Engine.StopRoutines();
         }
 
         // Awake the first time, then OnEnable, for each script reached by the activation.
@@ -249,15 +251,8 @@ namespace UnityEngine
                     if (b.Live && b.started)
                         Send(b, "Update");
                 foreach (var r in routines.ToList())
-                {
-                    bool stopped = !r.owner || !r.owner.gameObject.activeInHierarchy;
-                    if (stopped || (r.frame < frame && Time.time >= r.at))
-                    {
-                        routines.Remove(r);
-                        if (!stopped)
-                            Advance(r.owner, r.routine);
-                    }
-                }
+                    if (r.frame < frame && Time.time >= r.at && routines.Remove(r))
+                        Advance(r.owner, r.routine);
                 foreach (Behaviour b in Behaviours())
                     if (b.Live && b.started)
                         Send(b, "LateUpdate");
@@ -291,12 +286,15 @@ namespace UnityEngine
             m?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
         }
 
-        // Runs a coroutine to its next yield and keeps it until that wait is over.
+        // Runs a coroutine to its next yield and keeps it until that wait is over, while its object
+        // stays active.
         internal static void Advance(Behaviour owner, IEnumerator routine)
         {
-            if (routine.MoveNext())
+            if (routine.MoveNext() && owner.gameObject.activeInHierarchy)
                 routines.Add((owner, routine, Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0), frame));
         }
+
+        internal static void StopRoutines() => routines.RemoveAll(r => !r.owner || !r.owner.gameObject.activeInHierarchy);
 
         static void Remove(Object o)
         {
@@ -315,6 +313,7 @@ namespace UnityEngine
             else if (o is Component c)
                 c.gameObject.components.Remove(c);
             o.destroyed = true;
+            StopRoutines();
         }
     }
 }
