@@ -140,11 +140,11 @@ public class ChangeShootingPoint : MonoBehaviour
 
         yield return new WaitForSeconds(time);
         
+        transform.parent = null;
+
         // This moves the truck's first child, which riders are parented to, to a fixed local
         // offset once the enemy has left it.
         truck.transform.GetChild(0).transform.localPosition = new Vector3(-9.1f, -12f, 9f);
-
-        transform.parent = null;
 
         GetComponent<Animator>().SetTrigger("jump");
         StartCoroutine(WaitForPositionChange(2.5f));

@@ -61,6 +61,7 @@ public class EnemyTests : SceneTest
         Assert.True(rider.GetComponent<EnemyShooting>().enabled);
         Run(3.5f);
         Assert.Null(rider.transform.parent);
+        Near(new Vector3(0, 0, 4), rider.transform.position, 3.1f);
         Assert.True(rider.GetComponent<Animator>().GetBool("jump"));
         Near(new Vector3(0, 0, 4), truck.transform.position, 0.6f);
 
