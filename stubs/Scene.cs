@@ -247,15 +247,11 @@ namespace UnityEngine
                         b.started = true;
                         Send(b, "Start");
                     }
-                foreach (Behaviour b in Behaviours())
-                    if (b.Live && b.started)
-                        Send(b, "Update");
+                SendToStarted("Update");
                 foreach (var r in routines.ToList())
                     if (r.frame < frame && Time.time >= r.at && routines.Remove(r))
                         Advance(r.owner, r.routine);
-                foreach (Behaviour b in Behaviours())
-                    if (b.Live && b.started)
-                        Send(b, "LateUpdate");
+                SendToStarted("LateUpdate");
                 foreach (var d in doomed.ToList())
                     if (Time.time >= d.at)
                     {
@@ -270,7 +266,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList())
                 Remove(g);
-            routines.Clear();
             doomed.Clear();
             Time.time = 0;
             Time.timeScale = 1;
@@ -279,6 +274,13 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Active() => objects.Where(g => g.activeInHierarchy);
 
         static List<Behaviour> Behaviours() => objects.SelectMany(g => g.components).OfType<Behaviour>().ToList();
+
+        static void SendToStarted(string method)
+        {
+            foreach (Behaviour b in Behaviours())
+                if (b.Live && b.started)
+                    Send(b, method);
+        }
 
         internal static void Send(Behaviour b, string method, object value = null)
         {
