@@ -17,10 +17,10 @@ public class Explosion : MonoBehaviour
     {
         print(col.gameObject);
 
-        // count keeps falling below zero, so any further contact explodes it again.
+        // count keeps falling below zero, so only the 15th contact explodes it.
         count--;
 
-        if (count <= 0)
+        if (count == 0)
             Explode();
     }
 
@@ -30,7 +30,7 @@ public class Explosion : MonoBehaviour
         
         count--;
         
-        if(count <= 0)
+        if(count == 0)
             Explode();
     }
 
@@ -39,18 +39,15 @@ public class Explosion : MonoBehaviour
         Vector3 explosionPos = transform.position;
         Collider[] colliders = Physics.OverlapSphere(explosionPos, radius);
 
+        InstantiateExplosionFx();
+        InstantiateSound();
+
         foreach (Collider hit in colliders)
         {
-            // Only bodies with a Rigidbody are affected, and the effect and sound are spawned once
-            // per body hit, not once per explosion.
+            // Only bodies with a Rigidbody are affected.
             if (hit.GetComponent<Rigidbody>())
             {
                 Rigidbody rb = hit.GetComponent<Rigidbody>();
-
-                InstantiateExplosionFx();
-                InstantiateSound();
-
-                rb.AddExplosionForce(power, explosionPos, radius);
 
                 if (rb.GetComponent<ApplyDamageScript>())
                 {

@@ -19,10 +19,10 @@ public class PainFade : MonoBehaviour {
 		texture.SetPixel (0, 0, color);
 		texture.Apply ();
 	
-		// Both overloads add a GUITexture each time they run, so calling FadeIn twice on one
-		// object adds a second component while GetComponent returns the first.
+		// Both overloads add a GUITexture only where there is none yet, so each enable reuses it.
 		painFadeObj.layer = 14;
-		painFadeObj.AddComponent<GUITexture>();
+		if (painFadeObj.GetComponent<GUITexture>() == null)
+			painFadeObj.AddComponent<GUITexture>();
 		// GUITexture uses viewport coordinates, so 0.5, 0.5 centres it; the large z draws it above
 		// other GUI elements.
 		painFadeObj.transform.position = new Vector3(0.5f, 0.5f, 1000F);
@@ -36,7 +36,8 @@ public class PainFade : MonoBehaviour {
 		fadeTexture.Apply ();
 		
 		painFadeObj.layer = 14;
-		painFadeObj.AddComponent<GUITexture>();
+		if (painFadeObj.GetComponent<GUITexture>() == null)
+			painFadeObj.AddComponent<GUITexture>();
 		painFadeObj.transform.position = new Vector3(0.5f, 0.5f, 1000F);
 		
 		painFadeObj.GetComponent<GUITexture>().texture = fadeTexture;

@@ -59,14 +59,14 @@ public class PickUpItem : MonoBehaviour
     {
         int increment = 1;
          
-        // Adds one point every 0.02 s, so 50 points take about a second; it stops at 100 or more,
-        // though one step can end exactly on 100.
+        // Adds one point every 0.02 s, so 50 points take about a second; it stops once health is
+        // 100 or more, before adding to it.
         for (int i = 1; i <= IncAmount; i++)
         {
             yield return new WaitForSeconds(0.02f);
-            player.GetComponent<Health>().health += increment;
             if (player.GetComponent<Health>().health >= 100)
                 break;
+            player.GetComponent<Health>().health += increment;
         }
     }
 

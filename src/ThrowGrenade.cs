@@ -155,10 +155,10 @@ public class ThrowGrenade : MonoBehaviour
         }
         else
         {
-            temp = speed;
+            temp = startSpeed;
         }
-        // With startSpeed 10: under 11 m gives 5, under 20 m gives 7.5; otherwise speed is used as
-        // the divisor, so 10 gives 9.
+        // With startSpeed 10: under 11 m gives 5, under 20 m gives 7.5; otherwise startSpeed is the
+        // divisor, so 10 gives 9.
         speed = startSpeed - (startSpeed / temp);
         isSpeedCalculated = true;
     }

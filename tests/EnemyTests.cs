@@ -179,6 +179,8 @@ public class EnemyTests : SceneTest
         Assert.True(near.GetComponent<Health>().die);
         Assert.Equal(50, tough.GetComponent<Health>().health);
         Assert.False(tough.GetComponent<Health>().die);
+        explosion.gameObject.SendMessage("OnCollisionEnter", new Collision(near.gameObject));
+        Assert.Equal(50, tough.GetComponent<Health>().health);
         Assert.Equal(100, pushed.GetComponent<Health>().health);
         Assert.True(pushed.velocity.x > 0 && near.velocity.x > 0 && tough.velocity.x < 0);
         Assert.Equal(100, far.GetComponent<Health>().health);
