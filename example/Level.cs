@@ -2,7 +2,7 @@ using ET;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets01.CrossPlatformInput;
+using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// The engine's part of loading level 1's scene: the objects it would hold, with the fields the

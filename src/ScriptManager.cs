@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets01.CrossPlatformInput;
+using UnityStandardAssets.CrossPlatformInput;
 using System.Collections;
 
 /// <summary>

@@ -2,7 +2,7 @@
 // whether the button is held.
 using UnityEngine;
 
-namespace UnityStandardAssets01.CrossPlatformInput
+namespace UnityStandardAssets.CrossPlatformInput
 {
     public class ButtonHandler : MonoBehaviour
     {
