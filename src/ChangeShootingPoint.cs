@@ -100,7 +100,7 @@ public class ChangeShootingPoint : MonoBehaviour
         }
         else 
         { 
-            truck.transform.LookAt(end.transform);
+            truck.transform.LookAt(end);
             truck.transform.position = Vector3.MoveTowards(truck.transform.position, end.position, 1 * Time.deltaTime);  
         } 
     }
@@ -144,7 +144,7 @@ public class ChangeShootingPoint : MonoBehaviour
 
         // This moves the truck's first child, which riders are parented to, to a fixed local
         // offset once the enemy has left it.
-        truck.transform.GetChild(0).transform.localPosition = new Vector3(-9.1f, -12f, 9f);
+        truck.transform.GetChild(0).localPosition = new Vector3(-9.1f, -12f, 9f);
 
         GetComponent<Animator>().SetTrigger("jump");
         StartCoroutine(WaitForPositionChange(2.5f));

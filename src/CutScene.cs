@@ -72,7 +72,7 @@ public class CutScene : MonoBehaviour
 
     private void Fade()
     {
-        GameObject fade =  Instantiate(fadeObj, transform.position, transform.rotation) as GameObject;
+        GameObject fade =  Instantiate(fadeObj, transform.position, transform.rotation);
         Destroy(fade, 2);
     }
 

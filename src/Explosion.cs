@@ -67,13 +67,13 @@ public class Explosion : MonoBehaviour
 
     private void InstantiateExplosionFx()
     {
-        GameObject explosion = Instantiate(explosionFx, transform.position, Quaternion.identity) as GameObject;
+        GameObject explosion = Instantiate(explosionFx, transform.position, Quaternion.identity);
         Destroy(explosion,2);
     }
 
     private void InstantiateSound()
     {
-        GameObject explosionSound = Instantiate(explosionFxSound, transform.position, Quaternion.identity) as GameObject;
+        GameObject explosionSound = Instantiate(explosionFxSound, transform.position, Quaternion.identity);
         Destroy(explosionSound, 2);
     }
 }

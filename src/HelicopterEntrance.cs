@@ -73,7 +73,7 @@ public class HelicopterEntrance : MonoBehaviour
         spawned = true;
 
         GameObject kid = Instantiate(objToGenerate, spawnPoint.position,
-            spawnPoint.rotation) as GameObject;
+            spawnPoint.rotation);
 
         kid.SetActive(true);
         rope.SetActive(true);

@@ -95,7 +95,7 @@ public class ThrowGrenade : MonoBehaviour
 
     void GenerateBomb()
     {
-        GameObject go = GameObject.Instantiate(weapon, spawnPoint.position, Quaternion.identity) as GameObject;
+        GameObject go = GameObject.Instantiate(weapon, spawnPoint.position, Quaternion.identity);
         go.SetActive(true);
         CalculateSpeedWithDistance();
         go.tag = "EnemyMissile";
@@ -106,7 +106,7 @@ public class ThrowGrenade : MonoBehaviour
 
     void GenerateMissile()
     {
-        GameObject go = GameObject.Instantiate(weapon, weapon.transform.position, weapon.transform.rotation) as GameObject;
+        GameObject go = GameObject.Instantiate(weapon, weapon.transform.position, weapon.transform.rotation);
         go.SetActive(true);
         CalculateSpeedWithDistance();
         go.tag = "EnemyMissile";
