@@ -24,7 +24,7 @@ public class ChangeShootingPoint : MonoBehaviour
 
     private bool dropped;
     private bool destroyed;
-    private float r;
+    private float jumpDelay;
 
 	void Start () 
     {
@@ -153,9 +153,9 @@ public class ChangeShootingPoint : MonoBehaviour
 
     private void JumpScene()
     {
-        r = Random.Range(1f, 3f);
+        jumpDelay = Random.Range(1f, 3f);
         
-        StartCoroutine(Wait(r));
+        StartCoroutine(Wait(jumpDelay));
         dropped = true;
         canTruckMove = false;
         GetComponent<EnemyShooting>().enabled = true;

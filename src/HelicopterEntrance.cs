@@ -56,10 +56,10 @@ public class HelicopterEntrance : MonoBehaviour
         yield return new WaitForSeconds(time);
 
         helicopter.SetActive(true);
-        HelicopterMovment();
+        HelicopterMovement();
     }
 
-    private void HelicopterMovment()
+    private void HelicopterMovement()
     {
         helicopter.transform.position = start.position;
         

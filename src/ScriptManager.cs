@@ -213,28 +213,28 @@ public class ScriptManager : MonoBehaviour
     void SetGunDamageModeWise()
     {
         // An unrecognised mode string leaves both damages at 0.
-        float dmg1 = 0, dmg2 = 0;
+        float playerDamage = 0, enemyDamage = 0;
         string currentMode = PlayerPrefs.GetString("CurrentMode", "Easy");
         print(currentMode);
         switch (currentMode) {
             case "Easy":
-                dmg1 = 30;
-                dmg2 = 1.2f;
+                playerDamage = 30;
+                enemyDamage = 1.2f;
                 break;
             case "Medium":
-                dmg1 = 22;
-                dmg2 = 2.2f;
+                playerDamage = 22;
+                enemyDamage = 2.2f;
                 break;
             case "Hard":
-                dmg1 = 17;
-                dmg2 = 3.2f;
+                playerDamage = 17;
+                enemyDamage = 3.2f;
                 break;
 
         }
 
         // Assigns rather than adds, so it overwrites any earlier damage on the player's gun.
-        player.GetComponentInChildren<GunAtt>().damage = dmg1;
-        gunEnemy.GetComponentInChildren<GunAtt>().damage = dmg2;
+        player.GetComponentInChildren<GunAtt>().damage = playerDamage;
+        gunEnemy.GetComponentInChildren<GunAtt>().damage = enemyDamage;
     }
 
     void DeActivateOther(GameObject p)
@@ -286,7 +286,7 @@ public class ScriptManager : MonoBehaviour
         StartCoroutine(WaitForLevelResultUI(2f, levelCompleteContainer));
         print("level Complete");
         levelcomplete = true;
-        Updatelevel();
+        UpdateLevel();
         ConsoliAds.Instance.ShowInterstitial(4);
     }
 
@@ -300,7 +300,7 @@ public class ScriptManager : MonoBehaviour
         ConsoliAds.Instance.ShowInterstitial(5);
     }
 
-    void Updatelevel()
+    void UpdateLevel()
     {
         print("win level " + level);
         string currentMode = PlayerPrefs.GetString("CurrentMode", "Easy");

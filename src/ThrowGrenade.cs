@@ -46,8 +46,8 @@ public class ThrowGrenade : MonoBehaviour
 
     void Throw()
     {
-        Health targetz = target.GetComponent<Health>();
-        if (GetComponent<Health>().die || targetz.die)
+        Health targetHealth = target.GetComponent<Health>();
+        if (GetComponent<Health>().die || targetHealth.die)
         {
             UpdateAnimation(false);
             return;
@@ -144,22 +144,22 @@ public class ThrowGrenade : MonoBehaviour
         // Speed is worked out once per cycle, because the result overwrites speed itself.
         if (isSpeedCalculated) return;
         float dist = Vector3.Distance(transform.position, target.position);
-        float temp = 0;
+        float divisor = 0;
         if (dist < 11)
         {
-            temp = 2;
+            divisor = 2;
         }
         else if (dist < 20)
         {
-            temp = 4;
+            divisor = 4;
         }
         else
         {
-            temp = startSpeed;
+            divisor = startSpeed;
         }
         // With startSpeed 10: under 11 m gives 5, under 20 m gives 7.5; otherwise startSpeed is the
         // divisor, so 10 gives 9.
-        speed = startSpeed - (startSpeed / temp);
+        speed = startSpeed - (startSpeed / divisor);
         isSpeedCalculated = true;
     }
 
